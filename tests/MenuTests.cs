@@ -39,24 +39,17 @@ public class MenuTests : GameTest {
 		Assert.Equal("Mute(Off)", host.scene.pauseMenu.muteText.text);
 		Assert.False(music.mute);
 
-		host.Do("click mute");
-		Assert.Equal("Mute(Music)", host.scene.pauseMenu.muteText.text);
-		Assert.Equal(1, PlayerPrefs.GetInt("Muted"));
-		Assert.True(music.mute);
-		host.Do("click recalibrate");
-		Assert.Equal(1, Played(15));
-
-		host.Do("click mute");
-		Assert.Equal("Mute(All)", host.scene.pauseMenu.muteText.text);
-		Assert.Equal(2, PlayerPrefs.GetInt("Muted"));
-		Assert.True(music.mute);
-		host.Do("click recalibrate");
-		Assert.Equal(1, Played(15));
-
-		host.Do("click mute");
-		Assert.Equal("Mute(Off)", host.scene.pauseMenu.muteText.text);
-		Assert.Equal(0, PlayerPrefs.GetInt("Muted"));
-		Assert.False(music.mute);
+		string[] labels = { "Mute(Music)", "Mute(All)", "Mute(Off)" };
+		for (int click = 1; click <= 3; click++) {
+			int heard = Played(15);
+			host.Do("click mute");
+			host.Do("click recalibrate");
+			Assert.Equal(labels[click - 1], host.scene.pauseMenu.muteText.text);
+			Assert.Equal(click % 3, PlayerPrefs.GetInt("Muted"));
+			Assert.Equal(click % 3 != 0, music.mute);
+			// Only "Muted" 2 silences the clips.
+			Assert.Equal(click == 2 ? heard : heard + 1, Played(15));
+		}
 	}
 
 	[Fact]
