@@ -155,21 +155,12 @@ public class Host {
 		Vector3 cube = s.cube.transform.position;
 
 		string wall = "none";
-		if (spawner.CurrentObstacles != null) {
-			foreach (GameObject obstacle in spawner.CurrentObstacles) {
-				if (obstacle.transform.position.z > cube.z) {
-					ObstacleStorage hole = obstacle.GetComponent<ObstacleStorage>();
-					wall = Format("z {0:F1} hole {1} {2}", obstacle.transform.position.z, hole.holeX, hole.holeY);
-					break;
-				}
-			}
+		GameObject next = NextWall();
+		if (next != null) {
+			ObstacleStorage hole = next.GetComponent<ObstacleStorage>();
+			wall = Format("z {0:F1} hole {1} {2}", next.transform.position.z, hole.holeX, hole.holeY);
 		}
-		string crate = "none";
-		foreach (GameObject powerup in spawner.powerups) {
-			if (powerup.transform.position.z > cube.z) {
-				crate = powerup.name + " at " + powerup.transform.position;
-			}
-		}
+		GameObject crate = CrateAhead();
 
 		string shows;
 		if (s.pauseCanvas.gameObject.activeSelf) {
@@ -187,8 +178,34 @@ public class Host {
 		return Format("frame {0} | cube {1:F2} {2:F2} {3:F2}{4} | {5} | speed {6} needle {15:F0} | {7} | powerup {8} | next wall {9} | crate {10} | tunnel {11} | music {12} pitch {13:F2} | shows {14}",
 			frame, cube.x, cube.y, cube.z, spawner.renderer.enabled ? "" : " (hidden)", spawner.scoreText.text, spawner.speedText.text,
 			spawner.isAlive ? "alive" : "dead", powerupRunning == -1 ? "none" : powerupRunning + " for " + s.powerupManager.obstaclesToPass + " walls",
-			wall, crate, s.tunnel.containers[0].renderer.material.color, music.mute ? "muted" : "on", music.pitch, shows,
+			wall, crate == null ? "none" : crate.name + " at " + crate.transform.position, s.tunnel.containers[0].renderer.material.color, music.mute ? "muted" : "on", music.pitch, shows,
 			needle > 180 ? needle - 360 : needle);
+	}
+
+	/// <summary>
+	/// The first wall ahead of the cube, the one MapSpawner checks; null before the first frame.
+	/// </summary>
+	public GameObject NextWall () {
+		if (scene.spawner.CurrentObstacles != null) {
+			foreach (GameObject obstacle in scene.spawner.CurrentObstacles) {
+				if (obstacle.transform.position.z > scene.cube.transform.position.z) {
+					return obstacle;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// A crate still ahead of the cube, on the track.
+	/// </summary>
+	public GameObject CrateAhead () {
+		foreach (GameObject crate in scene.spawner.powerups) {
+			if (crate.transform.position.z > scene.cube.transform.position.z) {
+				return crate;
+			}
+		}
+		return null;
 	}
 
 	static string Labels (params Text[] texts) {

@@ -55,15 +55,6 @@ public abstract class GameTest : IDisposable {
 		host.Do(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}", (x + 2.5f) / 5, (y + 2.5f) / 5));
 	}
 
-	protected GameObject NextWall () {
-		foreach (GameObject wall in Spawner.CurrentObstacles) {
-			if (wall.transform.position.z > Cube.z) {
-				return wall;
-			}
-		}
-		return null;
-	}
-
 	/// <summary>
 	/// Flies by touch drag through the hole of each wall, and through the crates before them when
 	/// asked, until done.
@@ -71,14 +62,12 @@ public abstract class GameTest : IDisposable {
 	protected void Pilot (Func<bool> done, bool crates = false) {
 		for (int i = 0; !done(); i++) {
 			Assert.True(i < 20000 && Spawner.isAlive);
-			GameObject wall = NextWall();
+			GameObject wall = host.NextWall();
 			ObstacleStorage hole = wall.GetComponent<ObstacleStorage>();
 			Vector3 target = new Vector3(hole.holeX, hole.holeY, 0);
-			foreach (GameObject crate in Spawner.powerups) {
-				float z = crate.transform.position.z;
-				if (crates && z > Cube.z && z < wall.transform.position.z) {
-					target = crate.transform.position;
-				}
+			GameObject crate = host.CrateAhead();
+			if (crates && crate != null && crate.transform.position.z < wall.transform.position.z) {
+				target = crate.transform.position;
 			}
 			Touch(target.x, target.y);
 			host.Run(1);
@@ -89,7 +78,7 @@ public abstract class GameTest : IDisposable {
 	/// Holds the cube two lanes off the next wall's hole, under touch drag, until it crashes.
 	/// </summary>
 	protected void Crash () {
-		ObstacleStorage hole = NextWall().GetComponent<ObstacleStorage>();
+		ObstacleStorage hole = host.NextWall().GetComponent<ObstacleStorage>();
 		Touch(hole.holeX >= 0 ? hole.holeX - 2 : hole.holeX + 2, hole.holeY);
 		RunUntil(() => !Spawner.isAlive);
 	}

@@ -14,20 +14,11 @@ public class PowerupTests : GameTest {
 		RunUntil(() => Powerup.currentPowerup != -1);
 	}
 
-	GameObject CrateAhead () {
-		foreach (GameObject crate in Spawner.powerups) {
-			if (crate.transform.position.z > Cube.z) {
-				return crate;
-			}
-		}
-		return null;
-	}
-
 	[Fact]
 	public void ACrateAppearsBetweenTheNextWallsAndStartsItsPowerupForItsWalls () {
 		Start(2);
-		Pilot(() => CrateAhead() != null);
-		GameObject crate = CrateAhead();
+		Pilot(() => host.CrateAhead() != null);
+		GameObject crate = host.CrateAhead();
 		Assert.Equal(Spawner.nextCheckPoint + 10, crate.transform.position.z);
 		Assert.InRange(crate.transform.position.x, -1, 0);
 
@@ -40,7 +31,7 @@ public class PowerupTests : GameTest {
 
 		// No crate comes while the powerup runs.
 		Pilot(() => {
-			Assert.Null(CrateAhead());
+			Assert.Null(host.CrateAhead());
 			return Powerup.currentPowerup == -1;
 		});
 		Assert.Equal(checkPoint + walls * 20, Spawner.nextCheckPoint);
@@ -103,7 +94,7 @@ public class PowerupTests : GameTest {
 		Start(2);
 		FlyThroughCrate(1);
 		Assert.Equal(2, Powerup.currentPowerup);
-		ObstacleStorage hole = NextWall().GetComponent<ObstacleStorage>();
+		ObstacleStorage hole = host.NextWall().GetComponent<ObstacleStorage>();
 		Touch(hole.holeX >= 0 ? hole.holeX - 2 : hole.holeX + 2, hole.holeY);
 		RunUntil(() => Cube.z > 19.9f);
 		float speed = Spawner.speed;

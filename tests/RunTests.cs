@@ -93,7 +93,7 @@ public class RunTests : GameTest {
 	[Fact]
 	public void ACrashStopsTheCubeAtTheWallAndOpensTheDeathMenuLater () {
 		Start(2);
-		float wallZ = NextWall().transform.position.z;
+		float wallZ = host.NextWall().transform.position.z;
 		Crash();
 
 		Assert.Equal(wallZ - 1.1f, Cube.z, 3);
