@@ -200,11 +200,12 @@ namespace UnityEngine {
 		/// it, each taken as a box of its scale around its position.
 		/// </summary>
 		static void CheckTriggers () {
-			foreach (GameObject body in GameObject.scene.ToArray()) {
+			GameObject[] objects = GameObject.scene.ToArray();
+			foreach (GameObject body in objects) {
 				if (!body.activeSelf || body.GetComponent<Rigidbody>() == null) {
 					continue;
 				}
-				foreach (GameObject other in GameObject.scene.ToArray()) {
+				foreach (GameObject other in objects) {
 					if (other == body || !other.activeSelf) {
 						continue;
 					}
