@@ -249,7 +249,7 @@ public class MapSpawner : MonoBehaviour {
 							//check if we can delete obstacle
 							if (((GameObject)CurrentObstacles[i]).transform.position.z < transform.position.z - 10) {
 								DestroyImmediate((GameObject)CurrentObstacles[i]);
-								CurrentObstacles.Remove((GameObject)CurrentObstacles[i]);
+								CurrentObstacles.Remove(CurrentObstacles[i]);
 							}
 						}
 					}
@@ -298,9 +298,8 @@ public class MapSpawner : MonoBehaviour {
 					currentDisplayedSpeed = 1;
 				}
 
-				// 0.7 equals maxSpeed. For example, 0.35 gives 50% and a needle at -42°, while
-				// full speed gives -84°.
-				float destValue = currentDisplayedSpeed / 0.7f;
+				// For example, 0.35 gives 50% and a needle at -42°, while full speed gives -84°.
+				float destValue = currentDisplayedSpeed / maxSpeed;
 				
 				if (destValue > 1) {
 					destValue = 1;
