@@ -5,13 +5,13 @@ public class CrateCollision : MonoBehaviour {
 	public int crateID;
 	public int duration;
 	PowerupManager powerupManager;
-	AudioManager audioSrc;
+	AudioManager audioManager;
 	MapSpawner compSpawner;
 
 	// Use this for initialization
 	void Start () {
 		powerupManager = GameObject.FindGameObjectWithTag("Player").GetComponent<PowerupManager>();
-		audioSrc = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<AudioManager>();
+		audioManager = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<AudioManager>();
 		compSpawner = GameObject.FindGameObjectWithTag("Player").GetComponent<MapSpawner>();
 	}
 	
@@ -70,7 +70,7 @@ public class CrateCollision : MonoBehaviour {
 		}
 
 		// The powerup number also serves as the audio clip index.
-		audioSrc.PlayClip(rand);
+		audioManager.PlayClip(rand);
 		powerupManager.StartPowerup(rand, duration);
 	}
 }

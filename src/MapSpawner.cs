@@ -109,29 +109,29 @@ public class MapSpawner : MonoBehaviour {
 					obs = obstacle;
 					foundObstacle = true;
 
-					//calculate container size by divinding
-					//the scale of the player object by two
-					float containerSize = transform.localScale.z / 2;
+					//half the cube's size: the scale of the
+					//player object divided by two
+					float cubeHalfSize = transform.localScale.z / 2;
 
 					//determine if we are close enough to check for collision
 					float distZ = Mathf.Abs(obs.transform.position.z - transform.position.z);
 
 					// Tests only within 0.5 + half the cube's z scale of the wall. For example, a
 					// scale of 1 gives a 1-unit band.
-					if (distZ < (0.5f + containerSize)) {
+					if (distZ < (0.5f + cubeHalfSize)) {
 						//do Manhattan distance for x and y
-						int binHoleX = obs.GetComponent<ObstacleStorage>().holeX;
-						int binHoleY = obs.GetComponent<ObstacleStorage>().holeY;
+						int holeX = obs.GetComponent<ObstacleStorage>().holeX;
+						int holeY = obs.GetComponent<ObstacleStorage>().holeY;
 
 						// Missing the hole by more than half the cube's size on y or x kills the
 						// cube. The cube is first snapped just in front of the wall so it does not
 						// pass through.
-						if (Mathf.Abs(transform.position.y - binHoleY) > containerSize) {
-							transform.position = new Vector3(transform.position.x, transform.position.y, obs.transform.position.z - (0.6f + containerSize));
+						if (Mathf.Abs(transform.position.y - holeY) > cubeHalfSize) {
+							transform.position = new Vector3(transform.position.x, transform.position.y, obs.transform.position.z - (0.6f + cubeHalfSize));
 
 							KillCube();
-						} else if (Mathf.Abs(transform.position.x - binHoleX) > containerSize) {
-							transform.position = new Vector3(transform.position.x, transform.position.y, obs.transform.position.z - (0.6f + containerSize));
+						} else if (Mathf.Abs(transform.position.x - holeX) > cubeHalfSize) {
+							transform.position = new Vector3(transform.position.x, transform.position.y, obs.transform.position.z - (0.6f + cubeHalfSize));
 
 							KillCube();
 						}
