@@ -38,7 +38,7 @@ public class DeathManager : MonoBehaviour {
 		if (!isRunning) {
 			// Each counter adds a fiftieth of its target per frame, so it finishes in about 50
 			// frames.
-			float increment = 50;
+			float countFrames = 50;
 
 			//distance
 			if (menuStep == 0) {
@@ -47,8 +47,8 @@ public class DeathManager : MonoBehaviour {
 				// Distance is half of z, the same measure MapSpawner uses for the score.
 				float dist = player.position.z / 2;
 
-				if (tempValue + (dist / increment) < dist) {
-					tempValue += (dist / increment);
+				if (tempValue + (dist / countFrames) < dist) {
+					tempValue += (dist / countFrames);
 					distance.text = "Distance: " + (int)tempValue;
 				} else {
 					distance.text = "Distance: " + (int)dist;
@@ -61,9 +61,9 @@ public class DeathManager : MonoBehaviour {
 				// Bonus is whatever part of the score the distance does not explain.
 				float bon = spawner.currentScore - (int)(player.position.z / 2);
 
-				if (tempValue + (bon / increment) < bon) {
+				if (tempValue + (bon / countFrames) < bon) {
 					spawner.PlayClip(17);
-					tempValue += (bon / increment);
+					tempValue += (bon / countFrames);
 					bonus.text = "Bonus: " + (int)tempValue;
 				} else {
 					bonus.text = "Bonus: " + (int)bon;
@@ -75,8 +75,8 @@ public class DeathManager : MonoBehaviour {
 			} else if (menuStep == 4) {
 				spawner.PlayClip(17);
 
-				if (tempValue + (spawner.currentScore / increment) < spawner.currentScore) {
-					tempValue += spawner.currentScore / increment;
+				if (tempValue + (spawner.currentScore / countFrames) < spawner.currentScore) {
+					tempValue += spawner.currentScore / countFrames;
 					total.text = "Total: " + (int)tempValue;
 				} else {
 					total.text = "Total: " + spawner.currentScore;
@@ -95,8 +95,8 @@ public class DeathManager : MonoBehaviour {
 
 					// Counts up from the old record, set in the reveal step, by a fiftieth of the
 					// margin until the next step would pass the new score.
-					if (tempValue + (h / increment) < spawner.currentScore) {
-						tempValue += (h / increment);
+					if (tempValue + (h / countFrames) < spawner.currentScore) {
+						tempValue += (h / countFrames);
 						highscore.text = "Highscore: " + (int)tempValue;
 					} else {
 						GameObject.FindGameObjectWithTag("MainCamera").audio.volume = 1;
